@@ -697,6 +697,15 @@ namespace DorneLio
 
         private void PageTextCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
+            GdPictureOCR oGdPictureOCR = new GdPictureOCR();
+            oGdPictureOCR.SetImage(m_NativeImage);
+            string pagetext = oGdPictureOCR.RunOCR();
+            if (oGdPictureOCR.GetStat() != GdPicture14.GdPictureStatus.OK)
+            {
+                MessageBox.Show("Error: " + oGdPictureOCR.GetStat().ToString());
+                return;
+            }
+            MessageBox.Show(pagetext);
         }
         
         private void AreaTextCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)

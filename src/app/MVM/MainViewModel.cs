@@ -79,7 +79,7 @@ namespace DorneLio
 
         public void ResetAllEffects()
         {
-            _scanactions = new ObservableCollection<ScanAction>();
+            ScanActions = new ObservableCollection<ScanAction>();
             Clearundoredo();
         }
 
@@ -126,7 +126,7 @@ namespace DorneLio
                 else
                 {
                     _scanactions.Add(_thisscanaction);
-                    _currentaction = _scanactions.Count;
+                    _currentaction = _scanactions.Count - 1;
                     _gdv.ClearRect();
                     SaveGraphicState(_mimageid);
                     return ("");
@@ -151,7 +151,7 @@ namespace DorneLio
                 {
                     _thisscanaction = new ScanAction((int)enumScanActions.Deskew) { AppyAction = true };
                     _scanactions.Add(_thisscanaction);
-                    _currentaction = _scanactions.Count;
+                    _currentaction = _scanactions.Count - 1;
                     SaveGraphicState(_mimageid);
                     return ("");
                 }
@@ -173,7 +173,7 @@ namespace DorneLio
             {
                 _thisscanaction = new ScanAction((int)enumScanActions.Rotate) { AppyAction = true };
                 _scanactions.Add(_thisscanaction);
-                _currentaction = _scanactions.Count;
+                _currentaction = _scanactions.Count - 1;
                 SaveGraphicState(_mimageid);
                 return ("");
             }
@@ -188,7 +188,7 @@ namespace DorneLio
                 AppyAction = true
             };
             _scanactions.Add(_thisscanaction);
-            _currentaction = _scanactions.Count;
+            _currentaction = _scanactions.Count - 1;
             SaveGraphicState(_mimageid);
         }
 
@@ -274,8 +274,7 @@ namespace DorneLio
 
             try
             {
-                if (_scanactions.Count > _currentaction && _currentaction >= 0) { _scanactions[_currentaction].AppyAction = true; }
-                if (_currentaction < _scanactions.Count - 1) { _currentaction = _currentaction + 1; }
+                if (_currentaction < _scanactions.Count - 1) { _currentaction = _currentaction + 1; _scanactions[_currentaction].AppyAction = true; }
             }
             catch
             {

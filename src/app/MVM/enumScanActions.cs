@@ -1,0 +1,10 @@
+namespace DorneLio
+{
+    public enum enumScanActions
+    {
+        Rotate,
+        Crop,
+        Adjust,
+        Deskew
+    }
+}

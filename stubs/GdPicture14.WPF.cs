@@ -2,8 +2,6 @@
 // members that Evsator EasyCapture calls: it shows a GdPicture image, and a PDF page as a blank page of that page's
 // size (no PDF renderer); the text of an area comes from the PDF through PdfPig.
 using System;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Linq;
 using System.Printing;
 using System.Windows;
@@ -153,10 +151,7 @@ namespace GdPicture14.WPF
                 else if (_imageID != 0)
                 {
                     System.Drawing.Bitmap bitmap = GdPictureImaging.Images[_imageID];
-                    MemoryStream png = new MemoryStream();
-                    bitmap.Save(png, ImageFormat.Png);
-                    png.Position = 0;
-                    _image.Source = BitmapFrame.Create(png, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+                    _image.Source = BitmapFrame.Create(GdPictureImaging.ToPNG(bitmap), BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
                     PageHorizontalResolution = bitmap.HorizontalResolution;
                     PageVerticalResolution = bitmap.VerticalResolution;
                     PagePixelWidth = bitmap.Width;

@@ -267,6 +267,15 @@ namespace GdPicture14
             });
         }
 
+        // The picture encoded as PNG, for PDF pages and for the viewer.
+        internal static MemoryStream ToPNG(Bitmap bitmap)
+        {
+            MemoryStream png = new MemoryStream();
+            bitmap.Save(png, ImageFormat.Png);
+            png.Position = 0;
+            return png;
+        }
+
         // The copy gets the original's resolution, or 96 dpi where the original has none.
         private static Bitmap SameResolution(Bitmap copy, Bitmap original)
         {
@@ -436,9 +445,7 @@ namespace GdPicture14
             return Run(() =>
             {
                 Bitmap bitmap = GdPictureImaging.Images[imageID];
-                MemoryStream png = new MemoryStream();
-                bitmap.Save(png, ImageFormat.Png);
-                png.Position = 0;
+                MemoryStream png = GdPictureImaging.ToPNG(bitmap);
                 PdfPage page = Document.AddPage();
                 page.Width = XUnit.FromPoint(bitmap.Width * 72.0 / bitmap.HorizontalResolution);
                 page.Height = XUnit.FromPoint(bitmap.Height * 72.0 / bitmap.VerticalResolution);

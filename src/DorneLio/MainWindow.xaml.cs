@@ -560,8 +560,8 @@ namespace DorneLio
                     if (bvalue != 0)
                     {
                         m_GdPictureImaging.SetBrightness(m_NativeImage, bvalue);
-                        newbvalue = bvalue;
                     }
+                    newbvalue = bvalue;
                     if (newcvalue != 0)
                     {
                         m_GdPictureImaging.SetContrast(m_NativeImage, newcvalue);
@@ -582,8 +582,8 @@ namespace DorneLio
                     if (cvalue != 0)
                     {
                         m_GdPictureImaging.SetContrast(m_NativeImage, cvalue);
-                        newcvalue = cvalue;
                     }
+                    newcvalue = cvalue;
                     if (newbvalue != 0)
                     {
                         m_GdPictureImaging.SetBrightness(m_NativeImage, newbvalue);
@@ -738,7 +738,7 @@ namespace DorneLio
                 if (result == MessageBoxResult.Yes)
                 {
                     SaveCurrentFile();
-                    return false;
+                    return m_PDFhaschanges;
                 }
 
                 else if (result == MessageBoxResult.Cancel)

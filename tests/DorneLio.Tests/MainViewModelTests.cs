@@ -33,9 +33,12 @@ namespace DorneLio.Tests
         public void RotateTurnsThePictureAndCanBeUndone()
         {
             int image = Capture(40, 20, Color.White);
+            bool undoShown = false;
+            vModel.PropertyChanged += (sender, e) => undoShown |= e.PropertyName == nameof(vModel.CanUndo);
             Assert.Equal("", vModel.Rotateimage(image));
             Assert.Equal(new Size(20, 40), Picture(image).Size);
             Assert.True(vModel.CanUndo);
+            Assert.True(undoShown);
             Assert.True(vModel.ScanActions.Single().AppyAction);
         }
 

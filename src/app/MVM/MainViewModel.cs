@@ -94,8 +94,8 @@ namespace DorneLio
                 }
             }
 
-            _canredo = false;
-            _canundo = false;
+            CanRedo = false;
+            CanUndo = false;
             _nUndoIDX = -1;
             _currentaction = -1;
         }
@@ -220,15 +220,15 @@ namespace DorneLio
 
             _arImagesUndo[_nUndoIDX] = oGdPictureImaging.CreateClonedGdPictureImage(_mimageid);
             if (_nUndoIDX > 0)
-                _canundo = true;
-            _canredo = false;   //If a new image is added, set Redo buffer to 0
+                CanUndo = true;
+            CanRedo = false;   //If a new image is added, set Redo buffer to 0
         }
 
         public int UndoAction()
         {
             if (_nUndoIDX <= 0)
             {
-                _canundo = false;
+                CanUndo = false;
                 return 0;
             }
 
@@ -241,18 +241,18 @@ namespace DorneLio
             }
 
             _nUndoIDX = _nUndoIDX - 1;
-            _canredo = true;
+            CanRedo = true;
             if (_nUndoIDX <= 0)
             {
-                _canundo = false;
+                CanUndo = false;
             }
             else if (_arImagesUndo[_nUndoIDX - 1] == 0)
             {
-                _canundo = false;
+                CanUndo = false;
             }
             else
             {
-                _canundo = true;
+                CanUndo = true;
             }
             return _arImagesUndo[_nUndoIDX];
         }
@@ -262,13 +262,13 @@ namespace DorneLio
 
             if (_nUndoIDX >= UNDO_LEVEL - 1)
             {
-                _canredo = false;
+                CanRedo = false;
                 return 0;
             }
 
             if (_arImagesUndo[_nUndoIDX + 1] == 0)
             {
-                _canredo = false;
+                CanRedo = false;
                 return 0;
             }
 
@@ -281,18 +281,18 @@ namespace DorneLio
             }
 
             _nUndoIDX = _nUndoIDX + 1;
-            _canundo = true;
+            CanUndo = true;
             if (_nUndoIDX == UNDO_LEVEL - 1)
             {
-                _canredo = false;
+                CanRedo = false;
             }
             else if (_arImagesUndo[_nUndoIDX + 1] == 0)
             {
-                _canredo = false;
+                CanRedo = false;
             }
             else
             {
-                _canredo = true;
+                CanRedo = true;
             }
             return _arImagesUndo[_nUndoIDX];
         }

@@ -39,13 +39,13 @@ namespace DorneLio.Tests
             Assert.Equal(new Size(20, 40), Picture(image).Size);
             Assert.True(vModel.CanUndo);
             Assert.True(undoShown);
-            Assert.True(vModel.ScanActions.Single().AppyAction);
+            Assert.True(vModel.ScanActions.Single().ApplyAction);
         }
 
         [Fact]
         public void CropReplaysTheRecordedRectangle()
         {
-            vModel.ScanActions.Add(new ScanAction((int)enumScanActions.Crop) { RectL = 5, RectT = 4, RectW = 20, RectH = 10, AppyAction = true });
+            vModel.ScanActions.Add(new ScanAction((int)enumScanActions.Crop) { RectL = 5, RectT = 4, RectW = 20, RectH = 10, ApplyAction = true });
             int image = Capture(40, 30, Color.White);
             Picture(image).SetPixel(5, 4, Color.Black);
             vModel.Redoactions(image);
@@ -103,17 +103,17 @@ namespace DorneLio.Tests
             ScanAction rotate = vModel.ScanActions[0], deskew = vModel.ScanActions[1];
 
             Assert.Equal(new Size(20, 40), Picture(vModel.UndoAction()).Size);
-            Assert.True(rotate.AppyAction);
-            Assert.False(deskew.AppyAction);
+            Assert.True(rotate.ApplyAction);
+            Assert.False(deskew.ApplyAction);
             Assert.True(vModel.CanRedo);
 
             Assert.NotEqual(0, vModel.RedoAction());
-            Assert.True(deskew.AppyAction);
+            Assert.True(deskew.ApplyAction);
             Assert.False(vModel.CanRedo);
 
             vModel.UndoAction();
             Assert.Equal(new Size(40, 20), Picture(vModel.UndoAction()).Size);
-            Assert.False(rotate.AppyAction);
+            Assert.False(rotate.ApplyAction);
             Assert.False(vModel.CanUndo);
         }
 

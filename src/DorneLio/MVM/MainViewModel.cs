@@ -115,7 +115,7 @@ namespace DorneLio
                     RectL = cropL,
                     RectW = cropW,
                     RectH = cropH,
-                    AppyAction = true
+                    ApplyAction = true
                 };
                 if (oGdPictureImaging.Crop(_mimageid, Convert.ToInt32(cropL), Convert.ToInt32(cropT), Convert.ToInt32(cropW),
                         Convert.ToInt32(cropH)) != GdPictureStatus.OK)
@@ -149,7 +149,7 @@ namespace DorneLio
                 }
                 else
                 {
-                    _thisscanaction = new ScanAction((int)enumScanActions.Deskew) { AppyAction = true };
+                    _thisscanaction = new ScanAction((int)enumScanActions.Deskew) { ApplyAction = true };
                     _scanactions.Add(_thisscanaction);
                     _currentaction = _scanactions.Count - 1;
                     SaveGraphicState(_mimageid);
@@ -171,7 +171,7 @@ namespace DorneLio
             }
             else
             {
-                _thisscanaction = new ScanAction((int)enumScanActions.Rotate) { AppyAction = true };
+                _thisscanaction = new ScanAction((int)enumScanActions.Rotate) { ApplyAction = true };
                 _scanactions.Add(_thisscanaction);
                 _currentaction = _scanactions.Count - 1;
                 SaveGraphicState(_mimageid);
@@ -185,7 +185,7 @@ namespace DorneLio
             {
                 BValue = bvalue,
                 CValue = cvalue,
-                AppyAction = true
+                ApplyAction = true
             };
             _scanactions.Add(_thisscanaction);
             _currentaction = _scanactions.Count - 1;
@@ -234,7 +234,7 @@ namespace DorneLio
 
             try
             {
-                if (_scanactions.Count > _currentaction && _currentaction >= 0) { _scanactions[_currentaction].AppyAction = false; _currentaction = _currentaction - 1; }
+                if (_scanactions.Count > _currentaction && _currentaction >= 0) { _scanactions[_currentaction].ApplyAction = false; _currentaction = _currentaction - 1; }
             }
             catch
             {
@@ -274,7 +274,7 @@ namespace DorneLio
 
             try
             {
-                if (_currentaction < _scanactions.Count - 1) { _currentaction = _currentaction + 1; _scanactions[_currentaction].AppyAction = true; }
+                if (_currentaction < _scanactions.Count - 1) { _currentaction = _currentaction + 1; _scanactions[_currentaction].ApplyAction = true; }
             }
             catch
             {
@@ -336,7 +336,7 @@ namespace DorneLio
         private int _rotateValue;
         public int RotateValue { get { return _rotateValue; } set { SetProperty(ref _rotateValue, value); } }
         private bool _applyAction;
-        public bool AppyAction { get { return _applyAction; } set { SetProperty(ref _applyAction, value); } }
+        public bool ApplyAction { get { return _applyAction; } set { SetProperty(ref _applyAction, value); } }
         #endregion
 
         #region Constructors

@@ -720,10 +720,10 @@ namespace DorneLio
         {
             double mytop = 0;
             double myleft = 0;
-            double myheight = 0;
             double mywidth = 0;
-            GdViewerPDF.GetRectCoordinatesOnDocumentInch(ref myleft, ref mytop, ref myheight, ref mywidth);
-            MessageBox.Show(GdViewerPDF.GetPageTextArea(GdViewerPDF.CurrentPage, myleft, mytop, myheight, mywidth));
+            double myheight = 0;
+            GdViewerPDF.GetRectCoordinatesOnDocumentInch(ref myleft, ref mytop, ref mywidth, ref myheight);
+            MessageBox.Show(GdViewerPDF.GetPageTextArea(GdViewerPDF.CurrentPage, myleft, mytop, mywidth, myheight));
 
         }
 
